@@ -206,6 +206,7 @@ public class AICharacter : MonoBehaviour
                         // aikill counts only rivals this one emptied, not the player.
                         aikill++;
                     }
+                    incoming.GetComponent<Follower>().leaderobj = gameObject;
                 }
             }
         }

@@ -140,7 +140,7 @@ public class PlayerController : MonoBehaviour
         {
             if (Followercount > incoming.GetComponent<Follower>().leaderobj.GetComponent<AICharacter>().Followercount)
             {
-                incoming.name = "Follows";
+                incoming.name = "Follow";
                 Followercount++;
                 incoming.GetComponent<Follower>().isfollowing = true;
                 incoming.GetComponent<Follower>().Target = FollowerPosition[Followercount - 1];
@@ -156,7 +156,7 @@ public class PlayerController : MonoBehaviour
                     GameObject obj = Instantiate(GameManager._instance.HeartObj);
                     obj.transform.position = incoming.GetComponent<Follower>().leaderobj.transform.position;
                 }
-             
+                incoming.GetComponent<Follower>().leaderobj = gameObject;
             }
         }
    

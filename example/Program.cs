@@ -1,0 +1,5 @@
+using System;
+
+Host.Start();
+string line;
+while ((line = Console.ReadLine()) != null) Host.Command(line);
