@@ -71,6 +71,8 @@ public class JobTests
         manager.NumOfShip = 5;
         Engine.Frame();
         Assert.Single(manager.followersobj);
+        Host.Run(0.1f);
+        Assert.Equal(4, manager.followersobj.Count);
         Host.Run(1);
         Assert.Equal(5, manager.followersobj.Count);
         var points = Enumerable.Range(0, 4).Select(i => manager.transform.GetChild(i).position).ToList();
@@ -266,9 +268,10 @@ public class JobTests
         Load("MainMenu");
         Host.Command("key G");
         Assert.True(File.Exists("ScreenShot-640X1136-0.png"));
-        Host.Run(5.1f);
-        Assert.True(File.Exists("ScreenShot-640X1136-1.png"));
-        Assert.Contains("number=2", File.ReadAllText("PlayerPrefs.txt"));
+        Load("Game");
+        Host.Run(10.1f);
+        Assert.True(File.Exists("ScreenShot-640X1136-2.png"));
+        Assert.Contains("number=3", File.ReadAllText("PlayerPrefs.txt"));
     }
 
     [Fact]
@@ -351,7 +354,9 @@ public class JobTests
     [Fact]
     public void A_tie_at_the_time_out_counts_against_the_player()
     {
-        Game(1);
+        var manager = Game(1);
+        Put(manager.followersobj[0], Player);
+        manager.aicharacter[0].Followercount = 1;
         UI.CurrentTime = 0.01f;
         Engine.Frame();
         Assert.True(UI.DefeatText.activeSelf);
