@@ -62,7 +62,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Color { public float r, g, b, a; }
+    public struct Color { }
 
     public static class Mathf
     {
