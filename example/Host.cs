@@ -12,25 +12,23 @@ public static class Host
     public static void Start()
     {
         Scenes.Register();
-        Time.deltaTime = 1 / 30f;
         SceneManager.LoadScene("MainMenu");
         Engine.Frame();
     }
 
     public static void Run(float seconds)
     {
-        for (int i = 0; i < Mathf.RoundToInt(seconds * 30); i++) Engine.Frame();
+        for (int i = 0; i < Mathf.RoundToInt(seconds / Time.deltaTime); i++) Engine.Frame();
     }
 
     public static void Command(string line)
     {
         var a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float x = 0, y = 0;
-        bool point = a.Length == 3 && float.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-            && float.TryParse(a[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+        bool point = a.Length == 3 && Number(a[1], out x) && Number(a[2], out y);
         switch (a.FirstOrDefault())
         {
-            case "wait" when a.Length == 2 && float.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var s):
+            case "wait" when a.Length == 2 && Number(a[1], out var s):
                 Run(s);
                 return;
             case "click" when a.Length == 3 && Click(a[1], a[2]):
@@ -58,13 +56,18 @@ public static class Host
         Engine.Frame();
     }
 
+    static bool Number(string text, out float value) =>
+        float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+
     /// <summary>As a Button's onClick: the public method of a script on the object of that name.</summary>
     static bool Click(string objectName, string methodName)
     {
-        var target = GameObject.Find(objectName)?.GetComponents<MonoBehaviour>()
-            .FirstOrDefault(b => b.GetType().GetMethod(methodName, Type.EmptyTypes) != null);
-        target?.GetType().GetMethod(methodName, Type.EmptyTypes).Invoke(target, null);
-        return target != null;
+        var click = GameObject.Find(objectName)?.GetComponents<MonoBehaviour>()
+            .Select(b => (script: b, method: b.GetType().GetMethod(methodName, Type.EmptyTypes)))
+            .FirstOrDefault(c => c.method != null);
+        if (click?.method == null) return false;
+        click.Value.method.Invoke(click.Value.script, null);
+        return true;
     }
 
     static void Show()

@@ -44,7 +44,7 @@ namespace UnityEngine
             foreach (var agent in Live<NavMeshAgent>().Where(a => a.destination != null))
                 agent.transform.position = Vector3.MoveTowards(agent.transform.position, agent.destination.Value, agent.speed * Time.deltaTime);
             foreach (var job in jobs.ToList())
-                if (job.due <= Time.time && job.frame < frame && !job.owner.gameObject.destroyed) Run(job);
+                if (job.due <= Time.time && job.frame < frame) Run(job);
             foreach (var b in scripts) if (b.started && Running(b)) Send(b, "LateUpdate");
 
             foreach (var o in destroying) { Mark(o); o.transform.parent = null; }
@@ -55,9 +55,9 @@ namespace UnityEngine
         }
 
         internal static IEnumerable<T> Live<T>() =>
-            objects.Where(o => !o.destroyed && !o.prefab && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
+            objects.Where(o => !o.prefab && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
 
-        static bool Running(Behaviour b) => b.enabled && !b.gameObject.destroyed && b.gameObject.activeInHierarchy;
+        static bool Running(Behaviour b) => b.enabled && b.gameObject.activeInHierarchy;
 
         static MethodInfo Method(Type type, string name)
         {
@@ -80,7 +80,7 @@ namespace UnityEngine
         /// <summary>Awake once when first active, OnEnable at each activation, for the object and its active children.</summary>
         internal static void Activate(GameObject go)
         {
-            if (loading || go.prefab || go.destroyed || !go.activeInHierarchy) return;
+            if (loading || go.prefab || !go.activeInHierarchy) return;
             foreach (var b in go.components.OfType<MonoBehaviour>().ToList())
             {
                 if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }

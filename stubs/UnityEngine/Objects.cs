@@ -54,7 +54,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         /// <summary>The scene object of that name, a hidden one too, so the host can press a hidden panel's button.</summary>
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && !o.destroyed && !o.prefab);
+        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && !o.prefab);
     }
 
     public class Component : Object

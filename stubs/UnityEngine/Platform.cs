@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        /// <summary>The fixed step of a frame; the host sets it.</summary>
+        /// <summary>The fixed step of a frame, 30 a second; the host may set another.</summary>
         public static float deltaTime = 1 / 30f;
         public static float timeSinceLevelLoad { get; internal set; }
         internal static float time;
