@@ -38,7 +38,14 @@ public class AICharacter : MonoBehaviour
     {
         if (!followingplayer)
         {
-            aimtarget = FindObjectOfType<Follower>().transform;
+            foreach (Follower f in FindObjectsOfType<Follower>())
+            {
+                if (f.name.Contains("Follower"))
+                {
+                    aimtarget = f.transform;
+                    break;
+                }
+            }
         }
     }
 
@@ -55,6 +62,7 @@ public class AICharacter : MonoBehaviour
         if (Time.timeSinceLevelLoad - lasttime > 2f)
         {
             float distance = Mathf.Infinity;
+            float freeDistance = Mathf.Infinity;
             Follower follower = null;
             foreach (Follower f in GameManager._instance.followersobj)
             {
@@ -62,14 +70,14 @@ public class AICharacter : MonoBehaviour
                 if (sqrDist < distance)
                 {
                     distance = sqrDist;
-                    // aimtarget changes only on a new running minimum. An unclaimed follower
-                    // beyond a nearer claimed one ("Follows") is never picked.
-                    if (f.gameObject.name.Contains("Follower"))
-                    {
-                        aimtarget = f.GetComponent<Follower>().transform;
-                    }
                     follower = f;
 
+                }
+                // aimtarget is the nearest unclaimed follower; claimed ones are skipped.
+                if (sqrDist < freeDistance && f.gameObject.name.Contains("Follower"))
+                {
+                    freeDistance = sqrDist;
+                    aimtarget = f.GetComponent<Follower>().transform;
                 }
             }
             // Expects followersobj to be non-empty; otherwise follower is still null here.
@@ -92,7 +100,7 @@ public class AICharacter : MonoBehaviour
         {
             followingplayer = true;
 
-            if (aimtarget != null)
+            if (aimtarget != null && FindObjectOfType<PlayerController>() != null)
             {
                 aimtarget = FindObjectOfType<PlayerController>().transform;
             }
@@ -145,7 +153,7 @@ public class AICharacter : MonoBehaviour
     {
         if (incoming.name.Contains("Follower"))
         {
-            // After this rename, the Follows check below also matches in the same call, with
+            // After this rename, the Follow check below also matches in the same call, with
             // leaderobj already this object.
             incoming.name = "Follows";
             Followercount++;
@@ -162,7 +170,8 @@ public class AICharacter : MonoBehaviour
             Debug.Log("+++++++++++++++++++++++");
         }
 
-        if (incoming.name.Contains("Follows"))
+        // Matches the player's followers ("Follow") and the rivals' ("Follows").
+        if (incoming.name.Contains("Follow"))
         {
             if (incoming.GetComponent<Follower>().leaderobj.name.Contains("Player"))
             {
@@ -184,6 +193,7 @@ public class AICharacter : MonoBehaviour
                         incoming.GetComponent<Follower>().leaderobj.GetComponent<PlayerController>().gameObject.SetActive(false);
 
                     }
+                    incoming.GetComponent<Follower>().leaderobj = gameObject;
                 }
             }
             // A follower already led by this rival also arrives here; its equal count means

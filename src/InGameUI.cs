@@ -36,8 +36,8 @@ public class InGameUI : MonoBehaviour
         // complete keeps the time-out block below from running more than once.
         if (CurrentTime > 0 && !complete)
         {
-            followercoun.text = "跟随者:" + FindObjectOfType<PlayerController>().Followercount;
-            PlayerKills.text = "消除:" + FindObjectOfType<PlayerController>().kills;
+            followercoun.text = "跟随者:" + GameManager._instance.playercontrol.Followercount;
+            PlayerKills.text = "消除:" + GameManager._instance.playercontrol.kills;
             CurrentTime -= Time.deltaTime;
             TimeText.text = "时间:" + Mathf.RoundToInt(CurrentTime).ToString();
 
@@ -53,7 +53,7 @@ public class InGameUI : MonoBehaviour
                 // the player.
                 for (int i = 0; i < GameManager._instance.aicharacter.Length; i++)
                 {
-                    if (FindObjectOfType<PlayerController>().Followercount > GameManager._instance.aicharacter[i].Followercount)
+                    if (GameManager._instance.playercontrol.Followercount > GameManager._instance.aicharacter[i].Followercount)
                     {                        
                         checkno++;
                     }
@@ -79,7 +79,7 @@ public class InGameUI : MonoBehaviour
                 {
                     WinText.SetActive(false);
                 }
-                PlayerKills.text = "消除" + FindObjectOfType<PlayerController>().kills;
+                PlayerKills.text = "消除" + GameManager._instance.playercontrol.kills;
                 // Clears every follower from the map once the results are read.
                 foreach (Follower f in FindObjectsOfType<Follower>())
                 {
@@ -87,7 +87,7 @@ public class InGameUI : MonoBehaviour
                 }
                 for (int i = 0; i < GameManager._instance.aicharacter.Length; i++)
                 {
-                    if (FindObjectOfType<PlayerController>().Followercount > GameManager._instance.aicharacter[i].Followercount)
+                    if (GameManager._instance.playercontrol.Followercount > GameManager._instance.aicharacter[i].Followercount)
                     {
                     }
                 }

@@ -134,12 +134,15 @@ public class JobTests
         rival.Followercount = 101;
         Engine.Frame();
         Assert.Same(Player.transform, rival.aimtarget);
+        Player.gameObject.SetActive(false);
+        Host.Run(1);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
     public void J7_A_rival_recruits_and_steals_from_a_smaller_rival()
     {
-        var manager = Game(3);
+        var manager = Game(4);
         AICharacter a = manager.aicharacter[0], b = manager.aicharacter[1];
         Put(manager.followersobj[0], a);
         Assert.Equal("Follows", manager.followersobj[0].name);
@@ -151,6 +154,11 @@ public class JobTests
         Assert.Same(a.gameObject, manager.followersobj[2].leaderobj);
         Assert.False(b.gameObject.activeSelf);
         Assert.Equal(1, a.aikill);
+        Put(manager.followersobj[3], Player);
+        Put(manager.followersobj[3], a);
+        Assert.Equal(4, a.Followercount);
+        Assert.Same(a.gameObject, manager.followersobj[3].leaderobj);
+        Assert.False(manager.playercontrol.gameObject.activeSelf);
     }
 
     [Fact]
@@ -197,6 +205,11 @@ public class JobTests
         Assert.Equal("消除0", UI.PlayerKills.text);
         Assert.Contains("showAd 4", log.ToString());
         Assert.Empty(Object.FindObjectsOfType<Follower>());
+        Game(1).playercontrol.gameObject.SetActive(false);
+        UI.CurrentTime = 0.01f;
+        Engine.Frame();
+        Assert.True(UI.DefeatUI.activeSelf);
+        Assert.False(UI.WinText.activeSelf);
     }
 
     [Fact]
