@@ -100,9 +100,9 @@ public class AICharacter : MonoBehaviour
         {
             followingplayer = true;
 
-            if (aimtarget != null && FindObjectOfType<PlayerController>() != null)
+            if (aimtarget != null && GameManager._instance.playercontrol.gameObject.activeInHierarchy)
             {
-                aimtarget = FindObjectOfType<PlayerController>().transform;
+                aimtarget = GameManager._instance.playercontrol.transform;
             }
         }
         // Moves along last frame's heading in addition to the NavMesh agent's own movement.
