@@ -19,10 +19,10 @@ public class AICharacter : MonoBehaviour
     private float lasttime;
     public List<Transform> FollowerPosition = new List<Transform>();
     private float area;
-    private float n;
+    private float targetRadius;
     private Vector2 startpos;
     private Vector2 endpos;
-    private Vector2 valueforball;
+    private Vector2 direction;
     public GameObject IndicatorArea;
     public int aikill;
     public Color indicatorcolor;
@@ -77,7 +77,7 @@ public class AICharacter : MonoBehaviour
                 if (sqrDist < freeDistance && f.gameObject.name.Contains("Follower"))
                 {
                     freeDistance = sqrDist;
-                    aimtarget = f.GetComponent<Follower>().transform;
+                    aimtarget = f.transform;
                 }
             }
             // Expects followersobj to be non-empty; otherwise follower is still null here.
@@ -106,7 +106,7 @@ public class AICharacter : MonoBehaviour
             }
         }
         // Moves along last frame's heading in addition to the NavMesh agent's own movement.
-        transform.position += new Vector3(valueforball.x, 0, valueforball.y) * Time.deltaTime * movementSpeed;
+        transform.position += new Vector3(direction.x, 0, direction.y) * Time.deltaTime * movementSpeed;
         startpos = new Vector2(transform.position.x, transform.position.z);
         if (aimtarget != null)
         {
@@ -114,13 +114,13 @@ public class AICharacter : MonoBehaviour
         }
 
         // This is the XZ heading toward the target, which is zero when standing on it.
-        Vector3 dir = (startpos - endpos).normalized;
-        valueforball = -dir;
+        direction = (endpos - startpos).normalized;
         //朝向目的地
-        transform.rotation = Quaternion.LookRotation(new Vector3(valueforball.x, 0, valueforball.y));
+        transform.rotation = Quaternion.LookRotation(new Vector3(direction.x, 0, direction.y));
 
-        // The radius eases toward n at a factor of deltaTime*5, about 8% per frame at 60 fps.
-        thiscapsulecollider.radius = Mathf.Lerp(thiscapsulecollider.radius, n, Time.deltaTime * 5f);
+        // The radius eases toward targetRadius at a factor of deltaTime*5, about 8% per frame at 60
+        // fps.
+        thiscapsulecollider.radius = Mathf.Lerp(thiscapsulecollider.radius, targetRadius, Time.deltaTime * 5f);
 
         // Uses the area from the previous frame's tier, e.g. area 2.5 gives scale 3.5.
         IndicatorArea.transform.localScale = Vector3.one + new Vector3(area, area, area);
@@ -129,22 +129,22 @@ public class AICharacter : MonoBehaviour
         // last values are kept.
         if (Followercount < 48)
         {
-            n = 2;
+            targetRadius = 2;
             area = 1;
         }
         else if (Followercount < 288)
         {
-            n = 4;
+            targetRadius = 4;
             area = 2.5f;
         }
         else if (Followercount < 528)
         {
-            n = 6;
+            targetRadius = 6;
             area = 4f;
         }
         else if (Followercount < 960)
         {
-            n = 8;
+            targetRadius = 8;
             area = 5f;
         }
     }

@@ -36,7 +36,7 @@ public class GameManager : MonoBehaviour
         // One follower every 0.03 s, so the default 1000 take about 30 seconds to spawn.
         for (int i = 0; i < NumOfShip; i++)
         {
-            GameObject go = Instantiate(_prefabShips) as GameObject;
+            GameObject go = Instantiate(_prefabShips);
                 followersobj.Add(go.GetComponent<Follower>());
                 // A random child spawn point plus up to 10 units on X and Z; needs at least one
                 // child.

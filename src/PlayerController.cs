@@ -25,11 +25,11 @@ public class PlayerController : MonoBehaviour
 
     private float area;
     public float[] ScaleSize;
-    private float n;
+    private float targetRadius;
 
     private Vector2 startpos = Vector2.zero;
     private Vector2 endpos = Vector2.zero;
-    private Vector2 valueforball;
+    private Vector2 direction;
 
     public GameObject IndicatorArea;
     public int kills = 0;
@@ -58,7 +58,7 @@ public class PlayerController : MonoBehaviour
 
         // Movement uses last frame's direction, so the leader keeps moving in the last swipe
         // direction after release.
-        transform.position += new Vector3(valueforball.x, 0, valueforball.y) * Time.deltaTime * movementSpeed;
+        transform.position += new Vector3(direction.x, 0, direction.y) * Time.deltaTime * movementSpeed;
 
         if (Input.GetMouseButtonDown(0))
         {
@@ -69,8 +69,7 @@ public class PlayerController : MonoBehaviour
             endpos = Input.mousePosition;
             // Only the swipe direction is kept; normalizing makes speed independent of swipe
             // length.
-            Vector3 Diff = (startpos - endpos).normalized;
-            valueforball = -Diff;
+            direction = (endpos - startpos).normalized;
         }
         if (Input.GetMouseButtonUp(0))
         {
@@ -79,37 +78,37 @@ public class PlayerController : MonoBehaviour
         }
 
         // Before any swipe the direction is zero, so LookRotation gets a zero vector.
-        transform.rotation = Quaternion.LookRotation(new Vector3(valueforball.x, 0, valueforball.y));
+        transform.rotation = Quaternion.LookRotation(new Vector3(direction.x, 0, direction.y));
 
-        // The collider radius eases toward n at rate 5 per second instead of jumping when the tier
-        // changes.
-        thiscapsulecollider.radius = Mathf.Lerp(thiscapsulecollider.radius, n, Time.deltaTime * 5);
-        IndicatorArea.transform.localScale = new Vector3(1,1,1) + new Vector3(area,area,area);
+        // The collider radius eases toward targetRadius at rate 5 per second instead of jumping when
+        // the tier changes.
+        thiscapsulecollider.radius = Mathf.Lerp(thiscapsulecollider.radius, targetRadius, Time.deltaTime * 5);
+        IndicatorArea.transform.localScale = Vector3.one + new Vector3(area,area,area);
 
-        // Tiers by follower count set collider radius n, indicator scale 1 + area and arena
-        // bounds. Example: 300 followers gives n 6, scale 5 and bounds of plus or minus 68. At 960
-        // or more no branch runs, so n, area and bounds stop updating.
+        // Tiers by follower count set collider radius targetRadius, indicator scale 1 + area and
+        // arena bounds. Example: 300 followers gives targetRadius 6, scale 5 and bounds of plus or
+        // minus 68. At 960 or more no branch runs, so targetRadius, area and bounds stop updating.
         if (Followercount < 48)
         {
-            n = 2;
+            targetRadius = 2;
             area = 1f;
            transform.position = new Vector3(Mathf.Clamp(transform.position.x, -72, 72), transform.position.y, Mathf.Clamp(transform.position.z, -72, 72));
         }
         else if (Followercount < 288)
         {
-            n = 4;
+            targetRadius = 4;
             area = 2.5f;
             transform.position = new Vector3(Mathf.Clamp(transform.position.x, -70, 70), transform.position.y, Mathf.Clamp(transform.position.z, -70, 70));
         }
         else if (Followercount < 528)
         {
-            n = 6;
+            targetRadius = 6;
             area = 4f;
             transform.position = new Vector3(Mathf.Clamp(transform.position.x, -68, 68), transform.position.y, Mathf.Clamp(transform.position.z, -68, 68));
         }
         else if (Followercount < 960)
         {
-            n = 8;
+            targetRadius = 8;
             area = 5f;
             transform.position = new Vector3(Mathf.Clamp(transform.position.x, -66, 66), transform.position.y, Mathf.Clamp(transform.position.z, -66, 66));
         }

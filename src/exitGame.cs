@@ -6,10 +6,9 @@ public class exitGame : MonoBehaviour
     void Start()
     {
          // isFirst is 0 only until the first run saves 1, so the tutorial panel shows once.
-         int i=  PlayerPrefs.GetInt("isFirst", 0);
         if(ga!=null)
         {
-            if (i == 0)
+            if (PlayerPrefs.GetInt("isFirst", 0) == 0)
             { SDK.OnShowAd(2);
                 ga.SetActive(true);
                 PlayerPrefs.SetInt("isFirst", 1);
