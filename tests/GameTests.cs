@@ -6,13 +6,13 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Each job of the game through the program's own scenes and frame loop. The engine's state
-/// is global, as in Unity, so these run one at a time, each from cleared PlayerPrefs.</summary>
-public class JobTests
+/// <summary>What the game does, each through the program's own scenes and frame loop. The engine's
+/// state is global, as in Unity, so these run one at a time, each from cleared PlayerPrefs.</summary>
+public class GameTests
 {
     readonly StringWriter log = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Scenes.Register();
         Input.mouseHeld = false;
@@ -47,7 +47,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_MainMenu_shows_the_menu_and_Play_loads_the_game()
+    public void MainMenu_shows_the_menu_and_Play_loads_the_game()
     {
         Load("MainMenu");
         Engine.Frame();
@@ -64,7 +64,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_Followers_spawn_one_a_frame_near_a_spawn_point()
+    public void Followers_spawn_one_a_frame_near_a_spawn_point()
     {
         Load("Game");
         var manager = GameManager._instance;
@@ -81,7 +81,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_A_drag_sets_the_heading_and_the_player_keeps_going()
+    public void A_drag_sets_the_heading_and_the_player_keeps_going()
     {
         Load("Game");
         Host.Command("down 100 100");
@@ -93,7 +93,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_A_free_follower_touched_joins_the_player()
+    public void A_free_follower_touched_joins_the_player()
     {
         var follower = Game(1).followersobj[0];
         Put(follower, Player);
@@ -105,7 +105,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_The_player_steals_from_a_smaller_rival_and_removes_it()
+    public void The_player_steals_from_a_smaller_rival_and_removes_it()
     {
         var manager = Game(3);
         var rival = manager.aicharacter[0];
@@ -122,7 +122,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_A_rival_aims_at_the_nearest_follower_and_chases_the_player_above_100()
+    public void A_rival_aims_at_the_nearest_follower_and_chases_the_player_above_100()
     {
         var follower = Game(1).followersobj[0];
         var rival = GameManager._instance.aicharacter[0];
@@ -140,7 +140,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_A_rival_recruits_and_steals_from_a_smaller_rival()
+    public void A_rival_recruits_and_steals_from_a_smaller_rival()
     {
         var manager = Game(4);
         AICharacter a = manager.aicharacter[0], b = manager.aicharacter[1];
@@ -162,7 +162,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_A_follower_walks_to_its_slot_faces_as_its_leader_and_jumps_every_3_s()
+    public void A_follower_walks_to_its_slot_faces_as_its_leader_and_jumps_every_3_s()
     {
         var follower = Game(1).followersobj[0];
         Host.Command("down 0 0");
@@ -177,7 +177,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_The_HUD_shows_clock_count_kills_and_the_top_three()
+    public void The_HUD_shows_clock_count_kills_and_the_top_three()
     {
         var manager = Game(1);
         Put(manager.followersobj[0], Player);
@@ -190,7 +190,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_At_time_out_all_stop_and_the_results_show()
+    public void At_time_out_all_stop_and_the_results_show()
     {
         var manager = Game(2);
         Put(manager.followersobj[0], Player);
@@ -213,7 +213,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_Restart_reloads_the_game_and_Home_the_menu()
+    public void Restart_reloads_the_game_and_Home_the_menu()
     {
         Load("Game");
         var before = GameManager._instance;
@@ -226,7 +226,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_The_sound_toggle_flips_the_icons_and_the_music()
+    public void The_sound_toggle_flips_the_icons_and_the_music()
     {
         Load("MainMenu");
         Engine.Frame();
@@ -241,7 +241,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_The_camera_and_the_indicators_follow_their_leaders()
+    public void The_camera_and_the_indicators_follow_their_leaders()
     {
         Load("Game");
         Host.Command("down 0 0");
@@ -253,7 +253,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_The_tutorial_shows_on_the_first_run_only_and_Escape_quits()
+    public void The_tutorial_shows_on_the_first_run_only_and_Escape_quits()
     {
         Load("Game");
         Engine.Frame();
@@ -275,7 +275,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_Screenshots_on_G_and_every_5_s_with_a_kept_counter()
+    public void Screenshots_on_G_and_every_5_s_with_a_kept_counter()
     {
         foreach (var file in Directory.GetFiles(".", "ScreenShot-*.png")) File.Delete(file);
         Load("MainMenu");
@@ -288,7 +288,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_Ad_panels_hide_themselves_and_open_their_links()
+    public void Ad_panels_hide_themselves_and_open_their_links()
     {
         Load("MainMenu");
         var page = MenuAdPage.instance;
@@ -305,7 +305,7 @@ public class JobTests
         Assert.Equal(2, log.ToString().Split("OpenURL").Length - 1);
     }
 
-    // The rules the jobs rest on.
+    // The rules these rest on.
 
     [Theory]
     [InlineData(0, 2, 2, 72)]
