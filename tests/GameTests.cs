@@ -40,6 +40,12 @@ public class GameTests
         return GameManager._instance;
     }
 
+    static void TimeOut()
+    {
+        UI.CurrentTime = 0.01f;
+        Engine.Frame();
+    }
+
     static void Put(Follower follower, Component leader)
     {
         follower.transform.position = leader.transform.position;
@@ -194,8 +200,7 @@ public class GameTests
     {
         var manager = Game(2);
         Put(manager.followersobj[0], Player);
-        UI.CurrentTime = 0.01f;
-        Engine.Frame();
+        TimeOut();
         Assert.True(manager.finish);
         Assert.True(UI.DefeatUI.activeSelf);
         Assert.False(UI.HUDUi.activeSelf);
@@ -206,8 +211,7 @@ public class GameTests
         Assert.Contains("showAd 4", log.ToString());
         Assert.Empty(Object.FindObjectsOfType<Follower>());
         Game(1).playercontrol.gameObject.SetActive(false);
-        UI.CurrentTime = 0.01f;
-        Engine.Frame();
+        TimeOut();
         Assert.True(UI.DefeatUI.activeSelf);
         Assert.False(UI.WinText.activeSelf);
     }
@@ -370,8 +374,7 @@ public class GameTests
         var manager = Game(1);
         Put(manager.followersobj[0], Player);
         manager.aicharacter[0].Followercount = 1;
-        UI.CurrentTime = 0.01f;
-        Engine.Frame();
+        TimeOut();
         Assert.True(UI.DefeatText.activeSelf);
         Assert.False(UI.WinText.activeSelf);
     }
